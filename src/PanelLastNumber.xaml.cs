@@ -1,0 +1,26 @@
+using System.ComponentModel;
+using System.Windows;
+
+namespace TombolaWPF
+{
+    /// <summary>
+    /// Logica di interazione per PanelLastNumber.xaml
+    /// </summary>
+    public partial class PanelLastNumber : Window
+    {
+        public PanelLastNumber()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The window is hidden, not closed: the board keeps it for the whole session and finds
+        /// itself as Application.Current.Windows[1] only while this window stays in the list.
+        /// </summary>
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            e.Cancel = true;
+            Hide();
+        }
+    }
+}
