@@ -45,8 +45,8 @@ namespace TombolaWPF
         #endregion
 
         /// <summary>
-        /// Closing the board here keeps it from holding the application open once the main window
-        /// has gone.
+        /// Closing the board here only hides it: Window_Closed ends the program, which closes the
+        /// hidden windows too.
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -55,7 +55,7 @@ namespace TombolaWPF
 
         private void Window_Closed(object sender, EventArgs e)
         {
-           
+            Application.Current.Shutdown();
         }
 
         private void btCartelle_Click(object sender, RoutedEventArgs e)

@@ -308,7 +308,10 @@ namespace TombolaWPF
         //---------------------------------------------------------------
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            panelWindow.Close();
+            // The board is hidden, not closed, so Tabellone shows it again with its game.
+            e.Cancel = true;
+            Hide();
+            panelWindow.Hide();
            
         }
         //---------------------------------------------------------------
