@@ -147,7 +147,10 @@ namespace TombolaWPF
             lbNonPagate.Content = "0";
             lbPagate.Content = "0";
             lbUltimeVincite.Content = "0";
+            lbTombole.Content = "0";
             lbLastNumber.Content = "0";
+            panelWindow.lbLastNumber.Content = "0";
+            NumeriEstratti = 0;
             OraInizio = DateTime.Now;
             tbLog.Text = ("Inizio alle " + OraInizio.ToString());
         }
@@ -646,13 +649,12 @@ namespace TombolaWPF
                             {
                                 listUltime.Items.Add(Tombola1.Tables["tbConta"].Rows[j2]["Cartella"].ToString());
                                 listTombole.Items.Add(Tombola1.Tables["tbConta"].Rows[j2]["Cartella"].ToString());
-                                // The stored value is the row's previous Giocata (below 90), not
-                                // 90. So this card passes the giocata < 90 check again on every
-                                // later draw.
-                                Tombola1.Tables["tbConta"].Rows[j2]["Giocata"] = giocata;
+                                // The prize, 90, marks the card as announced, so later draws
+                                // do not announce it again.
+                                Tombola1.Tables["tbConta"].Rows[j2]["Giocata"] = 90;
                                 extra = extra + "\r\t" + Tombola1.Tables["tbConta"].Rows[j2]["Cartella"].ToString().Substring(0, 3) + " riga " + Tombola1.Tables["tbConta"].Rows[j2]["Cartella"].ToString().Substring(3, 1);
-                                numConsecutivi = 0;
                             }
+                            numConsecutivi = 0;
                         }
                     }
                     else
@@ -750,6 +752,10 @@ namespace TombolaWPF
                 pagate = lbPagate.Content.ToString();
                 valP = Convert.ToInt32(pagate);
             }
+            if(!string.IsNullOrEmpty(lbTombole.Content.ToString()))
+            {
+                tombole = lbTombole.Content.ToString();
+            }
             
             // "Cartelle Estratte" is paid plus unpaid, so it counts every row that won any prize.
             totCartelle = valP + valNP;
@@ -764,7 +770,6 @@ namespace TombolaWPF
             report += "Totale Cartelle Estratte: \t\t" + totCartelle.ToString() +"\r";
             report += "Totale Cartelle non pagate: \t" + nonPagate + "\r";
             report += "Totale Cartelle pagate: \t\t" + pagate + "\r";
-            // tombole keeps its initial text, so the report never shows the listTombole count.
             report += "Totale Tombole: \t\t" + tombole + "\r";
             Report newWindow = new Report(report);
             newWindow.Show();
