@@ -363,7 +363,7 @@ namespace TombolaWPF
             {
                 if (MessageBox.Show(String.Format("Vuoi visualizzare la tessera {0}?", tempText), "Visualizza tessera", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
-                    GameCard newWindow = new GameCard(tempText);
+                    GameCard newWindow = new GameCard();
                     newWindow.Show();
                 }
             }
