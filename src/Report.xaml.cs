@@ -44,16 +44,16 @@ namespace TombolaWPF
             }
             string nomeFile;
             string estensione;
-            nomeFile = (DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day) + "_" + DateTime.Now.Hour + DateTime.Now.Minute;
+            nomeFile = DateTime.Now.ToString("yyyyMMdd_HHmm");
             estensione = ".txt";
             // When a report with the same name already exists, the current seconds are appended so
             // a second save within the same minute gets a different name.
-            if (File.Exists(pathReports + nomeFile + estensione))
+            if (File.Exists(System.IO.Path.Combine(pathReports, nomeFile + estensione)))
             {
                 nomeFile = nomeFile + DateTime.Now.Second;
             }
 
-            StreamWriter sw = new StreamWriter(pathReports + nomeFile + estensione);
+            StreamWriter sw = new StreamWriter(System.IO.Path.Combine(pathReports, nomeFile + estensione));
             sw.Write(tbTesto.Text);
             // The dashed line is written after the text.
             sw.WriteLine("--------------------------------------------------------------");

@@ -188,8 +188,10 @@ namespace TombolaWPF
             string currentDir = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
             String path = "";
             Char paramDelimiter = ',';
-            // If the cards file is missing the method returns before SetUpDataset, so the previous
-            // tables (or none at all) stay in Tombola1.
+            //Inizializzazione delle tabelle
+            // The tables are set up before the check, so a missing cards file leaves them empty
+            // rather than absent or holding the previous game's counts.
+            SetUpDataset();
             if (!File.Exists(currentDir + "\\" + localPath))
             {
                 MessageBox.Show("Il file " + currentDir + "\\" + localPath + " non esiste. Verificare il percorso e riprovare!", "File non trovato", MessageBoxButton.OK);
@@ -197,8 +199,6 @@ namespace TombolaWPF
             }
             // Il file di configurazione esiste, carica le tessere nel dataset
             path = currentDir + "\\" + localPath;
-            //Inizializzazione delle tabelle
-            SetUpDataset();
             // Carico la smorfia napoletana di cui ho bisogno visualizzare traccia della giocata
             CaricaSmorfia();
             // Carico dal file le righe delle cartelle
@@ -229,6 +229,7 @@ namespace TombolaWPF
                 Tombola1.Tables["tbCartelle"].Rows.Add(newRow);
                 Tombola1.Tables["tbConta"].Rows.Add(drConta);
             }
+            srWatch.Close();
 
         }
         void CaricaSmorfia()
@@ -261,6 +262,7 @@ namespace TombolaWPF
                 newRow[2] = valori[2].ToString();
                 Tombola1.Tables["tbSmorfia"].Rows.Add(newRow);
             }
+            srWatch.Close();
 
         }
         //---------------------------------------------------------------
