@@ -14,8 +14,7 @@ namespace TombolaWPF
         }
 
         /// <summary>
-        /// The window is hidden, not closed: the board keeps it for the whole session and finds
-        /// itself as Application.Current.Windows[1] only while this window stays in the list.
+        /// The window is hidden, not closed: the board keeps it for the whole session.
         /// </summary>
         private void Window_Closing(object sender, CancelEventArgs e)
         {

@@ -337,7 +337,7 @@ namespace TombolaWPF
             Random rnd = new Random();
             int numero = rnd.Next(1, 91);
             // Ricerco il pulsante del numero
-            Button btnTemp = Utility.FindChild<Button>(Application.Current.Windows[1], "button" + numero);
+            Button btnTemp = Utility.FindChild<Button>(this, "button" + numero);
             // Button state is the background brush: White means not drawn, MistyRose means drawn.
             // The check is by reference, so it only holds while backgrounds are set from
             // Brushes.White.
@@ -493,7 +493,7 @@ namespace TombolaWPF
         private void ControllaEstrazione(int numero)
         {
             // Ricerco il pulsante del numero
-            Button btnTemp = Utility.FindChild<Button>(Application.Current.Windows[1], "button" + numero);
+            Button btnTemp = Utility.FindChild<Button>(this, "button" + numero);
             // Cerca se ricorrono terni, quaterne o cinquine
             int giocata = 3;
             // The prize is the CommandParameter of the checked radio button: 2 Ambo, 3 Terno, 4
