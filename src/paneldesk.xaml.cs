@@ -152,7 +152,7 @@ namespace TombolaWPF
             panelWindow.lbLastNumber.Content = "0";
             NumeriEstratti = 0;
             OraInizio = DateTime.Now;
-            tbLog.Text = ("Inizio alle " + OraInizio.ToString());
+            tbLog.Text = "Inizio alle " + OraInizio.ToString();
         }
         void SetUpDataset()
         {
@@ -217,12 +217,12 @@ namespace TombolaWPF
                 for (int i = 0; i < valori.Length; i++)
                 {
 
-                    newRow[i] = valori[i].ToString();
+                    newRow[i] = valori[i];
 
                 }
                 // tbConta gets exactly one row for each tbCartelle row, added in the same order.
                 // The winner search relies on this, using the same index i in both tables.
-                drConta[0] = valori[0].ToString();
+                drConta[0] = valori[0];
                 // Conta counts how many numbers of this row have been drawn. It is stored untyped,
                 // so every read goes through Convert.ToInt32.
                 drConta[1] = 0;
@@ -257,9 +257,9 @@ namespace TombolaWPF
                 String line = srWatch.ReadLine();
                 string[] valori = line.Split(paramDelimiter);
                 DataRow newRow = Tombola1.Tables["tbSmorfia"].NewRow();
-                newRow[0] = valori[0].ToString();
-                newRow[1] = valori[1].ToString();
-                newRow[2] = valori[2].ToString();
+                newRow[0] = valori[0];
+                newRow[1] = valori[1];
+                newRow[2] = valori[2];
                 Tombola1.Tables["tbSmorfia"].Rows.Add(newRow);
             }
             srWatch.Close();
@@ -271,7 +271,7 @@ namespace TombolaWPF
         // Callback dei pulsanti del riquadro tabellone
         private void btGeneric_Click(object sender, RoutedEventArgs e)
         {
-            Button btnTemp = ((Button)sender);
+            Button btnTemp = (Button)sender;
             // The drawn number comes from CommandParameter (1 to 90 in the XAML), not from the
             // button name.
             int numero = Convert.ToInt32(btnTemp.CommandParameter.ToString());
@@ -360,10 +360,9 @@ namespace TombolaWPF
         
         private void btCercaTessera_Click(object sender, RoutedEventArgs e)
         {
-            string tempText = string.Empty;
             try
             {
-                if (MessageBox.Show(String.Format("Vuoi visualizzare la tessera {0}?", tempText), "Visualizza tessera", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+                if (MessageBox.Show("Vuoi visualizzare la tessera ?", "Visualizza tessera", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
                     GameCard newWindow = new GameCard();
                     newWindow.Show();
@@ -457,7 +456,7 @@ namespace TombolaWPF
             List<string> tempSelected = new List<string>();
             foreach (string line in listNonPagate.SelectedItems)
             {
-                tempSelected.Add(line.ToString());
+                tempSelected.Add(line);
             }
             foreach (string cartella in tempSelected)
             {
@@ -466,7 +465,7 @@ namespace TombolaWPF
             }
             listNonPagate.SelectedIndex = -1;
             lbPagate.Content = listPagate.Items.Count;
-            lbNonPagate.Content = listNonPagate.Items.Count; ;
+            lbNonPagate.Content = listNonPagate.Items.Count;
         }
 
         private void btRemPagata_Click(object sender, RoutedEventArgs e)
@@ -475,7 +474,7 @@ namespace TombolaWPF
             List<string> tempSelected = new List<string>();
             foreach (string line in listPagate.SelectedItems)
             {
-                tempSelected.Add(line.ToString());
+                tempSelected.Add(line);
             }
             foreach (string cartella in tempSelected)
             {
@@ -484,7 +483,7 @@ namespace TombolaWPF
             }
             listPagate.SelectedIndex = -1;
             lbPagate.Content = listPagate.Items.Count;
-            lbNonPagate.Content = listNonPagate.Items.Count; ;
+            lbNonPagate.Content = listNonPagate.Items.Count;
         }
         //---------------------------------------------------------------
         //---------------------------------------------------------------
