@@ -12,13 +12,13 @@ namespace TombolaWPF
     {
         #region Public Fields
 
+        public string kiav;
+        public bool ConfirmAll = false;
+
         /// <summary>
         /// panelDesk is one instance kept for the whole session, so the board keeps its state
         /// between openings of the board.
         /// </summary>
-        public string kiav;
-        public bool ConfirmAll = false;
-
         public PanelDesk panelDesk = new PanelDesk();
 
         public int pagate = 0;
